@@ -54,9 +54,8 @@ public class FadeOutAndSlide : MonoBehaviour
         // Lerp toward zero is exponential, so alpha approaches 0 without reaching it exactly.
         mCurrentColor.a = Mathf.Lerp(mCurrentColor.a, 0, mLerpSpeed * Time.deltaTime);
 
-        // Squared alpha is at least 0.99 only while alpha is near 1, so this fires on the first
-        // fading frames.
-        if (mCurrentColor.a * mCurrentColor.a >= 0.99f)
+        // Destroyed once nearly transparent.
+        if (mCurrentColor.a <= 0.01f)
         {
             Destroy(gameObject);
         }

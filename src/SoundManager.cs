@@ -101,7 +101,7 @@ public class SoundManager : MonoBehaviour
         }
         else if (sound == SOUND.INVISIBILITY)
         {
-            Instantiate(mFreezeOutAC, Vector3.zero, Quaternion.identity);
+            Instantiate(mInviAC, Vector3.zero, Quaternion.identity);
         }
         else if (sound == SOUND.MENU_DENY)
         {

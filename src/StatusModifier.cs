@@ -113,15 +113,16 @@ public class StatusModifier : MonoBehaviour
 
     public void setStatus(STATUS status, float duration)
     {
-        // A player hit by lightning ignores new statuses.
-        if (GetComponent<Player>().m_HitByLighting)
+        // A player hit by lightning ignores new statuses. A platform takes the status and its tint.
+        Player p = GetComponent<Player>();
+        if (p != null && p.m_HitByLighting)
             return;
         mCurrentStatus = status;
         mStatusStart = Time.time;
         // m_Mult scales every duration, e.g. 2 s with m_Mult 0.5 gives 1 s.
         mStatusDuration = duration * m_Mult;
 
-        if (status == STATUS.ICED)
+        if (status == STATUS.ICED && p != null)
         {
             GetComponent<Player>().mDisplayController.EnableDisplay(false);
             GameObject go = Instantiate<GameObject>(m_SpriteIce);
