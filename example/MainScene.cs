@@ -277,15 +277,16 @@ public static class MainScene
         cage.m_CageDoorInt = Sprite("DoorInt", cage.transform);
         Box(cage, 2, 2);
 
-        var ice = Add<IceCollectible>("IceArea", null, 0, PLATFORM_Y[0]);
+        // Over the right end of the lowest platform once the round's first shuffle has put it there.
+        var ice = Add<IceCollectible>("IceArea", null, 4, PLATFORM_Y[0] + 0.4f);
         ice.mFreezeDuration = 3;
         ice.mLifeDuration = 12;
         ice.GetComponent<CircleCollider2D>().isTrigger = true;
-        ice.GetComponent<CircleCollider2D>().radius = 1.5f;
+        ice.GetComponent<CircleCollider2D>().radius = 1.2f;
         ice.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
 
         var zone = Add<ScoreModifier>("ScoreZone", null, 6.5f, 5);
-        zone.mTeleportPos = Obj("ScoreZoneExit", null, 0, -7.2f).transform;
+        zone.mTeleportPos = Obj("ScoreZoneExit", null, 3.5f, -7.2f).transform;
         Box(zone, 1.5f, 1.5f);
     }
 
@@ -322,6 +323,7 @@ public static class MainScene
         move.mStompMaxGravity = 20;
         move.mStompGravity = 80;
         move.mJumpVelodity = 14;
+        move.mLongJumpDelta = 3;
         move.mCastLength = -0.3f;
         move.mCasters = new[] { Obj("CasterL", go.transform, -0.3f, -0.3f).transform, Obj("CasterR", go.transform, 0.3f, -0.3f).transform };
         player.mDash.mDampingStartAtPercent = 0.6f;
