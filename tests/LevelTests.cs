@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level: moving platforms, the ice area, the cage and the effects.</summary>
+/// <summary>The level: moving platforms and their gears, the ice area, the cage and the effects.</summary>
 public class LevelTests : GameTest
 {
     [Fact]
@@ -28,7 +28,9 @@ public class LevelTests : GameTest
         Assert.True(WaitFor(() => manager.changeIsComming(), 7));
         Wait(2);
         Assert.True(gear.enabled);
-        Assert.True(gear.m_Speed.z > 0);
+        float angle = gear.transform.localRotation.eulerAngles.z;
+        Engine.Step();
+        Assert.True(gear.transform.localRotation.eulerAngles.z > angle);
         Assert.False(manager.mPlatforms[0].mMoving);
         Assert.True(WaitFor(() => manager.mPlatforms[0].mMoving, 3.1f));
         Assert.Equal(0, manager.mLastConfig);
@@ -87,16 +89,10 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void EffectsBlinkTrailFlickerTurnAndGo()
+    public void EffectsBlinkTrailFlickerAndGo()
     {
         StartRound(1);
         Player p = Pad(1);
-
-        // Gears turn while the platforms move.
-        Transform gear = PlatformManager.getInstance().mPlatforms[0].mRotateScripts[0].transform;
-        float angle = gear.localRotation.eulerAngles.z;
-        Engine.Step();
-        Assert.True(gear.localRotation.eulerAngles.z > angle);
 
         // The torch flickers.
         var light = Find<Light>();
