@@ -46,7 +46,7 @@ namespace UnityEngine
             }
         }
 
-        internal virtual Vector2 HalfSize => Vector2.zero;
+        internal virtual Vector2 HalfSize => new Vector2(0, 0);
 
         internal void Bounds(out Vector2 min, out Vector2 max)
         {
