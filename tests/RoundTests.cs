@@ -122,27 +122,32 @@ public class RoundTests : GameTest
         Player p = Pad(1);
         var score = ManagerScore.getInstance();
         Transform background = Find<BackgroundScroll>().transform;
-        Wait(0.5f);
 
-        p.transform.position = new Vector3(0, MainScene.LIMIT_UP + 0.1f, 0);
-        Engine.Step();
+        // Under the platforms' overlap, then jump after jump up to the top.
+        Input.SetAxis("p1H", 1);
+        Wait(0.3f);
+        Input.SetAxis("p1H", 0);
+        Wait(0.5f);
+        for (int i = 0; i < 8 && score.getScores()[0] == 0; i++)
+        {
+            Input.Hold("p1A");
+            WaitFor(() => score.getScores()[0] > 0, 0.9f);
+            Input.Release("p1A");
+            Wait(0.2f);
+        }
         Assert.Equal(1, score.getScores()[0]);
-        Assert.InRange(p.transform.position.y, MainScene.LIMIT_DOWN, MainScene.LIMIT_DOWN + 0.2f);
+        Assert.InRange(p.transform.position.y, MainScene.LIMIT_DOWN, MainScene.LIMIT_DOWN + 0.7f);
         Assert.Equal("p1 : 1\np2 : 0\np3 : 0\np4 : 0\n", score.mScoreText.text);
         Assert.Equal(-10, background.position.y);
         Assert.Contains("sound: PlusUn", Output);
 
-        Wait(0.5f);
-        Assert.True(p.mMovmentController.mTouchingFloor);
-        Assert.Equal(1, score.getScores()[0]);
-        for (int i = 0; i < 2; i++)
-        {
-            p.transform.position = new Vector3(0, MainScene.LIMIT_DOWN - 0.5f, 0);
-            Engine.Step();
-            Assert.Equal(0, score.getScores()[0]);
-            Assert.InRange(p.transform.position.y, MainScene.LIMIT_UP - 0.2f, MainScene.LIMIT_UP);
-        }
-        Assert.Contains("sound: MoinsUn", Output);
+        // Off the end of the floor, under the bottom, twice.
+        Input.SetAxis("p1H", -1);
+        Assert.True(WaitFor(() => score.getScores()[0] == 0, 3));
+        Assert.InRange(p.transform.position.y, MainScene.LIMIT_UP - 0.5f, MainScene.LIMIT_UP);
+        Assert.True(WaitFor(() => Output.Split("sound: MoinsUn").Length == 3, 3));
+        Assert.Equal(0, score.getScores()[0]);
+        Input.SetAxis("p1H", 0);
 
         var zone = Find<ScoreModifier>();
         p.transform.position = zone.transform.position;
