@@ -9,7 +9,7 @@ public static class MainScene
 {
     public const float LIMIT_UP = 8;
     public const float LIMIT_DOWN = -8;
-    public const float PLATFORM_X = 2.5f;
+    const float PLATFORM_X = 2.5f;
     /// <summary>A jump of the scene's players climbs one step, so the top one reaches LIMIT_UP.</summary>
     public static readonly float[] PLATFORM_Y = { -6, -3.5f, -1, 1.5f, 4, 6.5f };
 
