@@ -65,8 +65,7 @@ namespace UnityEngine
             }
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform))
-                    foreach (var f in SerializedFields(c.GetType()))
-                        f.SetValue(pair.Value, Map(f.GetValue(c), f.FieldType, map));
+                    CopyFields(c, pair.Value, map);
             foreach (var pair in map)
                 if (pair.Value is AudioSource a)
                     a.mPlayOnWake = true;
@@ -121,11 +120,17 @@ namespace UnityEngine
             if (IsSerializableClass(value.GetType()))
             {
                 var copy = Activator.CreateInstance(value.GetType(), true);
-                foreach (var f in SerializedFields(value.GetType()))
-                    f.SetValue(copy, Map(f.GetValue(value), f.FieldType, map));
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;
+        }
+
+        /// <summary>Each serialized field, with references into the cloned hierarchy pointed at the clones.</summary>
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        {
+            foreach (var f in SerializedFields(from.GetType()))
+                f.SetValue(to, Map(f.GetValue(from), f.FieldType, map));
         }
     }
 }
