@@ -306,7 +306,8 @@ public static class MainScene
     {
         var go = Obj(name, parent, x, -7.2f);
         go.tag = "Player";
-        Box(go.transform, 1, 1.2f, 0, false);
+        // Its bottom stays clear of the collider it stands on, which the ground check puts 0.64 under its centre.
+        Box(go.transform, 1, 1, 0, false);
         var player = go.AddComponent<Player>();
         go.GetComponent<Rigidbody2D>().gravityScale = 0;
         var atk = go.AddComponent<PlayerAtkManager>();
@@ -331,8 +332,8 @@ public static class MainScene
         player.mPlayerSpriteVisibility.mFadeOutSpeed = 5;
         player.m_AtkManager = atk;
         player.mStunedSprite = Sprite("StunSprite", go.transform, 0, 1);
-        // The player's triggers stay 0.2 above its feet, so that they do not overlap the platform it
-        // stands on, even in the frame after landing, when it still moves by its falling speed.
+        // The floor trigger stays above the platform the player stands on: the ground check ignores a
+        // platform that it overlaps.
         Box(Obj("FloorTrigger", go.transform).transform, 0.8f, 1, 0.3f);
         Add<ParticleSystem>("particle_run", go.transform, 0, -0.6f);
 

@@ -83,7 +83,6 @@ public class BonusTests : GameTest
         Assert.Equal(target.mStatusModifier.mIcedColor, target.mStatusModifier.mRenderer[0].color);
         Assert.Equal(target.mDisplayController.transform, Find<SpriteRenderer>("IceSprite(Clone)").transform.parent);
         Assert.False(Visible(target));
-        Assert.True(target.GetBody().velocity.y < 0);
         Assert.Contains("sound: Freeze(Clone)", Output);
 
         Wait(2);
@@ -164,7 +163,7 @@ public class BonusTests : GameTest
         StartRound(1, 2);
         Player rocket = Pad(1), other = Pad(2);
         GiveBonus(rocket, BonusType.ROCKET_UP);
-        other.transform.position = rocket.transform.position + new Vector3(1, 0, 0);
+        other.transform.position = rocket.transform.position + new Vector3(1, 1, 0);
         Press("p1Y");
         Assert.Contains("sound: HyperJump", Output);
         Assert.False(Visible(rocket));

@@ -55,6 +55,7 @@ public class LevelTests : GameTest
         Assert.Equal(ice.mIcedColor, low.m_Collider2D.GetComponent<SpriteRenderer>().color);
         Assert.Equal(STATUS.ICED, frozen.mStatusModifier.getStatus());
         Assert.Equal(STATUS.NORMAL, slider.mStatusModifier.getStatus());
+        float standY = frozen.transform.position.y;
 
         Input.SetAxis("p2H", -1);
         Wait(0.4f);
@@ -63,6 +64,9 @@ public class LevelTests : GameTest
         Assert.True(slider.GetBody().velocity.x < -1.5f);
 
         Wait(3);
+        Assert.Equal(STATUS.NORMAL, frozen.mStatusModifier.getStatus());
+        Near(standY, frozen.transform.position.y);
+        Assert.DoesNotContain("sound: MoinsUn", Output);
         Assert.Equal(STATUS.NORMAL, ice.getStatus());
         Assert.Equal(Color.white, low.m_Collider2D.GetComponent<SpriteRenderer>().color);
     }

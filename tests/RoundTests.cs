@@ -71,11 +71,20 @@ public class RoundTests : GameTest
     }
 
     [Fact]
-    public void DiveOntoAHeadBumpsItAndTheDiverBounces()
+    public void DiveEndsOnTheFloorOrOntoAHeadBumpsItAndTheDiverBounces()
     {
         StartRound(1, 2);
         Player diver = Pad(1), target = Pad(2);
-        Wait(0.5f);
+        float floorY = diver.transform.position.y;
+        Press("p1A");
+        Wait(0.3f);
+        Press("p1B");
+        Assert.True(diver.mMovmentController.GetStomping());
+        Wait(0.3f);
+        Near(floorY, diver.transform.position.y);
+        Assert.Equal(0, ManagerScore.getInstance().getScores()[0]);
+        Assert.DoesNotContain("sound: MoinsUn", Output);
+
         diver.transform.position = target.transform.position + new Vector3(0, 3, 0);
         Wait(0.1f);
         Press("p1B");

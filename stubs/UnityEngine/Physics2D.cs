@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, not the engine: plain 2D physics. Bodies fall and move, colliders are
-// boxes, triggers get Enter, Stay and Exit, and Linecast finds the nearest crossed collider. There are no
-// solid collisions.
+// boxes, triggers get Enter, Stay and Exit, and Linecast finds the nearest crossed collider. The one solid
+// rule is landing: a falling body stops on top of a collider that has no body.
 using System;
 using System.Collections.Generic;
 
@@ -116,9 +116,10 @@ namespace UnityEngine
 
         static bool Live(Collider2D c) => c.IsAlive && c.enabled && c.gameObject.activeInHierarchy;
 
-        /// <summary>Moves the bodies, then sends the trigger messages of every pair that overlaps or parted.</summary>
+        /// <summary>Moves the bodies and lands them, then sends the trigger messages of every pair that overlaps or parted.</summary>
         internal static void Step()
         {
+            var cols = Colliders();
             foreach (var go in new List<GameObject>(Engine.sObjects))
             {
                 var body = go.GetComponent<Rigidbody2D>();
@@ -126,9 +127,13 @@ namespace UnityEngine
                     continue;
                 body.velocity += new Vector2(0, -9.81f * body.gravityScale * Time.fixedDeltaTime);
                 body.position = body.position + body.velocity * Time.fixedDeltaTime;
+                foreach (var c in go.mComponents)
+                    if (c is Collider2D col && col.enabled && !col.isTrigger)
+                        foreach (var other in cols)
+                            if (!other.isTrigger && other.attachedRigidbody == null)
+                                Land(body, col, other);
             }
 
-            var cols = Colliders();
             var now = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -167,6 +172,23 @@ namespace UnityEngine
                     Send(pair.Item1, message, pair.Item2);
                     Send(pair.Item2, message, pair.Item1);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Puts a body that is not rising, and whose box overlaps the other with its centre above the other's
+        /// top, on that top. One-way: a body rising or below the top passes.
+        /// </summary>
+        static void Land(Rigidbody2D body, Collider2D col, Collider2D other)
+        {
+            col.Bounds(out var amin, out var amax);
+            other.Bounds(out var bmin, out var bmax);
+            if (body.velocity.y > 0 || (amin.y + amax.y) / 2 <= bmax.y)
+                return;
+            if (amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y)
+            {
+                body.position = body.position + new Vector2(0, bmax.y - amin.y);
+                body.velocity = new Vector2(body.velocity.x, 0);
             }
         }
 
