@@ -335,7 +335,9 @@ public static class MainScene
         // The floor trigger stays above the platform the player stands on: the ground check ignores a
         // platform that it overlaps.
         Box(Obj("FloorTrigger", go.transform).transform, 0.8f, 1, 0.3f);
-        Add<ParticleSystem>("particle_run", go.transform, 0, -0.6f);
+        var dust = Add<ParticleSystem>("particle_run", go.transform, 0, -0.6f);
+        dust.gameObject.AddComponent<Renderer>();
+        dust.gameObject.AddComponent<ParticleOverChar>();
 
         var stomp = Add<StompAttack>("StompAttack", go.transform);
         stomp.m_Owner = player;

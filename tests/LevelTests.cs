@@ -97,6 +97,7 @@ public class LevelTests : GameTest
     {
         StartRound(1);
         Player p = Pad(1);
+        Assert.Equal("OVER_PLAYER", p.mMovmentController.mEmitter.GetComponent<Renderer>().sortingLayerName);
 
         // The torch flickers.
         var light = Find<Light>();
