@@ -148,7 +148,7 @@ namespace UnityEngine
                     if ((ra == null && rb == null) || ra == rb)
                         continue;
                     b.Bounds(out var bmin, out var bmax);
-                    if (amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y)
+                    if (Overlap(amin, amax, bmin, bmax))
                         now.Add((a, b));
                 }
             }
@@ -185,12 +185,15 @@ namespace UnityEngine
             other.Bounds(out var bmin, out var bmax);
             if (body.velocity.y > 0 || (amin.y + amax.y) / 2 <= bmax.y)
                 return;
-            if (amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y)
+            if (Overlap(amin, amax, bmin, bmax))
             {
                 body.position = body.position + new Vector2(0, bmax.y - amin.y);
                 body.velocity = new Vector2(body.velocity.x, 0);
             }
         }
+
+        static bool Overlap(Vector2 amin, Vector2 amax, Vector2 bmin, Vector2 bmax)
+            => amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y;
 
         /// <summary>To the scripts on the collider's object and, when another, on its body's object.</summary>
         static void Send(Collider2D c, string message, Collider2D other)
