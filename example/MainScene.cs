@@ -156,8 +156,12 @@ public static class MainScene
         ui.m_EndPlayersDisplay = Obj("EndPlayersDisplay", ui.transform);
         ui.m_EndPlayersDisplay.SetActive(false);
         ui.m_CharDisplay = new GameObject[4];
+        // The game over shows the winners' characters.
         for (int i = 0; i < 4; i++)
+        {
             ui.m_CharDisplay[i] = Sprite("EndChar" + i, ui.m_EndPlayersDisplay.transform);
+            ui.m_CharDisplay[i].SetActive(false);
+        }
 
         Transform charSelect = null;
         if (menu)

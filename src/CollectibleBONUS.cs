@@ -55,7 +55,8 @@ public class CollectibleBONUS : MonoBehaviour
     /// </summary>
     public void Used()
     {
-        mFx.start();
+        if (mFx != null)
+            mFx.start();
         Destroy(gameObject);
     }
 

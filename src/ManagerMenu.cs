@@ -88,6 +88,7 @@ public class ManagerMenu : MonoBehaviour
                             && Input.GetButtonDown(InputHelper.GetButtonName(ps.m_ID, PadButton.START)))
                         {
                             LoadGameScene();
+                            break;
                         }
                     }
                 }
@@ -198,5 +199,6 @@ public class ManagerMenu : MonoBehaviour
             m_Logo.transform.position = new Vector3(m_Logo.transform.position.x, computed, m_Logo.transform.position.z);
             yield return null;
         }
+        m_Logo.transform.position = new Vector3(m_Logo.transform.position.x, 25, m_Logo.transform.position.z);
     }
 }

@@ -64,7 +64,7 @@ public class ManagerScore : MonoBehaviour {
 						addDeltaTo(player.getPadId()-1, 1);
 						// Placed 0.1 above the lower limit, so the fall check below does not fire
 						// in the same frame.
-						playerTransform.position = mLimitDown.position + new Vector3(playerTransform.position.x, 0.1f, playerTransform.position.z);
+						playerTransform.position = new Vector3(playerTransform.position.x, mLimitDown.position.y + 0.1f, playerTransform.position.z);
 						SoundManager.getInstance().play(SOUND.PLUS_UN, player.getPadId()-1);
 					}
 				}
@@ -73,7 +73,7 @@ public class ManagerScore : MonoBehaviour {
 					if(mPreviousPlayerY[player.getPadId()-1] > mLimitDown.position.y)
 					{
 						addDeltaTo(player.getPadId()-1, -1);
-						playerTransform.position = mLimitUp.position + new Vector3(playerTransform.position.x, -0.1f, playerTransform.position.z);
+						playerTransform.position = new Vector3(playerTransform.position.x, mLimitUp.position.y - 0.1f, playerTransform.position.z);
 						SoundManager.getInstance().play(SOUND.MOINS_UN, player.getPadId()-1);
 					}
 				}

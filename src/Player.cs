@@ -158,7 +158,8 @@ public class Player : MonoBehaviour
         {
             // Picking up a new bonus destroys the one already held, including its effect object,
             // so a player holds at most one bonus.
-            Destroy(m_CurrentCollectible.mFx.gameObject);
+            if (m_CurrentCollectible.mFx != null)
+                Destroy(m_CurrentCollectible.mFx.gameObject);
             Destroy(m_CurrentCollectible.gameObject);
         }
         m_CurrentCollectible = bonus;

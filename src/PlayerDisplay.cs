@@ -84,6 +84,7 @@ public class PlayerDisplay : MonoBehaviour {
 				m_CurTimeStartJumpStay = m_TimeStartJumpStay;
 				if(Mathf.Abs(m_Player.mMovmentController.GetInputDir().x)>0 && !m_Player.mVelocityOverrider.isActive())
 				{
+					m_StartJumpDisplay.SetActive(false);
 					m_JumpDisplay.SetActive(false);
 					m_FallDisplay.SetActive(false);
 					m_IdleDisplay.SetActive(false);
@@ -93,6 +94,7 @@ public class PlayerDisplay : MonoBehaviour {
 				}
 				else
 				{
+					m_StartJumpDisplay.SetActive(false);
 					m_JumpDisplay.SetActive(false);
 					m_FallDisplay.SetActive(false);
 					m_IdleDisplay.SetActive(true);

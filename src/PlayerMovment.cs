@@ -63,9 +63,9 @@ public class PlayerMovment
 
 	public float GetMovingAmplitude()
 	{
-		// Adds the signed components before taking the absolute value, so opposite components
-		// cancel. For example, (3, -3, 0) gives 0.
-		return Mathf.Abs(VelocityMelsator.x + VelocityMelsator.y + VelocityMelsator.z );
+		// Adds the absolute components, so opposite components do not cancel. For example,
+		// (3, -3, 0) gives 6.
+		return Mathf.Abs(VelocityMelsator.x) + Mathf.Abs(VelocityMelsator.y) + Mathf.Abs(VelocityMelsator.z);
 	}
 
 	public static float DAMPING_ICE = 0.03f;
@@ -361,6 +361,8 @@ public class PlayerMovment
 			StatusModifier s = hit.collider.GetComponent<StatusModifier>();
 			if(s!=null && s.mCurrentStatus == STATUS.ICED)
 				mCurrentDamping = DAMPING_ICE;
+			else
+				mCurrentDamping = Damping;
 
 		}
 		else

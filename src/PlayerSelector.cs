@@ -93,6 +93,7 @@ public class PlayerSelector : MonoBehaviour
                     m_State = State.OFF;
                     m_Display.SetActive(false);
                     Debug.Log("Selector " + m_ID + " switch OFF");
+                    break;
                 }
 
                 // Right takes priority if both directions fire in the same frame.

@@ -107,9 +107,9 @@ public class PlayerVelocityOverrider
 		mOverrideMotion = true;
 		mVelocityOverrideValue = velocity;
 		mCurrentDir = dir;
-		// Only the normalized direction's y, between -1 and 1, seeds the gravity value. The body
-		// itself gets the full dir * velocity.
-		mCurrentGravity = dir.normalized.y;
+		// The vertical part of dir * velocity seeds the gravity value, so the first physics step
+		// keeps the full impulse.
+		mCurrentGravity = dir.y * velocity;
 		mGravity = gravity;
 		mMaxGravity = maxGravity;
 		mBody.velocity = dir * velocity;

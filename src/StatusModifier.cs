@@ -125,6 +125,8 @@ public class StatusModifier : MonoBehaviour
         if (status == STATUS.ICED && p != null)
         {
             GetComponent<Player>().mDisplayController.EnableDisplay(false);
+            if (m_CurSpriteIce != null)
+                Destroy(m_CurSpriteIce);
             GameObject go = Instantiate<GameObject>(m_SpriteIce);
             // Parenting to m_DirScaler first puts the ice at its origin and scale, then it moves
             // to the display controller.

@@ -46,7 +46,7 @@ public class UIManager : MonoBehaviour
             for (int i = 0; i < bestPlayersID.Length; i++)
             {
                 // Best-player ids are 0-based while pads start at 1, hence the +1.
-                m_CharDisplay[Player.GetPlayerByPad(bestPlayersID[i]+1).m_CharID].SetActive(false);
+                m_CharDisplay[Player.GetPlayerByPad(bestPlayersID[i]+1).m_CharID].SetActive(true);
             }
             string playerList = string.Empty;
             for (int i = 0; i < bestPlayersID.Length; i++)

@@ -56,6 +56,14 @@ public class BonusTests : GameTest
         Assert.True(first == null);
         Assert.True(icon == null);
         Assert.Single(All<FadeOutAndSlide>("BonusIcon(Clone)"));
+
+        // A bonus with no icon is replaced and used all the same.
+        prefab.GetComponent<CollectibleBONUS>().mEffect = null;
+        GiveBonus(p, BonusType.SPEED_UP);
+        CollectibleBONUS plain = GiveBonus(p, BonusType.SPEED_UP);
+        Press("p1Y");
+        Assert.Null(p.m_CurrentCollectible);
+        Assert.True(plain == null);
     }
 
     [Fact]
@@ -85,7 +93,13 @@ public class BonusTests : GameTest
         Assert.False(Visible(target));
         Assert.Contains("sound: Freeze(Clone)", Output);
 
-        Wait(2);
+        // A second bomb on the frozen player leaves one ice sprite.
+        GiveBonus(thrower, BonusType.ICE_BOMB);
+        Press("p1BR");
+        Assert.True(WaitFor(() => Find<IceBomb>("IceBomb(Clone)") == null, 1));
+        Assert.Single(All<SpriteRenderer>("IceSprite(Clone)"));
+
+        Wait(2.1f);
         Assert.Equal(STATUS.NORMAL, target.mStatusModifier.getStatus());
         Assert.True(Visible(target));
         Assert.Null(Find<SpriteRenderer>("IceSprite(Clone)"));
@@ -124,9 +138,12 @@ public class BonusTests : GameTest
     {
         StartRound(1, 2, 3);
         Player caster = Pad(1), stunned = Pad(2), frozen = Pad(3);
+        // Frozen in the air, it drops at the freeze's speed from the first step.
+        frozen.transform.position += new Vector3(0, 3, 0);
         frozen.mStatusModifier.setStatus(STATUS.ICED, 3);
         GiveBonus(caster, BonusType.STUN_ALL);
         Press("p1BL");
+        Assert.True(frozen.GetBody().velocity.y < -4);
         Assert.True(stunned.m_HitByLighting);
         Assert.True(stunned.mStunedSprite.activeSelf);
         Assert.False(Visible(stunned));

@@ -69,6 +69,13 @@ public class LevelTests : GameTest
         Assert.DoesNotContain("sound: MoinsUn", Output);
         Assert.Equal(STATUS.NORMAL, ice.getStatus());
         Assert.Equal(Color.white, low.m_Collider2D.GetComponent<SpriteRenderer>().color);
+
+        // Thawed, the platform holds its player again.
+        Input.SetAxis("p1H", -1);
+        Wait(0.3f);
+        Input.SetAxis("p1H", 0);
+        Wait(0.2f);
+        Assert.True(frozen.GetBody().velocity.x > -0.5f);
     }
 
     [Fact]

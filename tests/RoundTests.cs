@@ -177,6 +177,9 @@ public class RoundTests : GameTest
         var ui = Find<UIManager>();
         Assert.Equal("Player 1 and 3 win\n Press start to restart", ui.endText.text);
         Assert.True(ui.m_EndPlayersDisplay.activeSelf);
+        Assert.True(ui.m_CharDisplay[Pad(1).m_CharID].activeSelf);
+        Assert.True(ui.m_CharDisplay[Pad(3).m_CharID].activeSelf);
+        Assert.False(ui.m_CharDisplay[Pad(2).m_CharID].activeSelf);
 
         Press("p0START");
         Assert.True(ui == null);
