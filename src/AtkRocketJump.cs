@@ -29,7 +29,7 @@ public class AtkRocketJump : OffensiveBox
 			// The effect spawns only when Hit reports that the hit was accepted.
 			if (p.Hit(this))
 			{
-				GameObject fx = (GameObject)Instantiate(m_HitFX);
+				GameObject fx = Instantiate(m_HitFX);
 				fx.transform.localRotation = Quaternion.Euler(0,0,-90);
 				// Copies this box's scale, so the effect's size and sign follow the attack.
 				fx.transform.localScale = transform.localScale;

@@ -83,7 +83,7 @@ public class BonusSpawner : MonoBehaviour
         index = Random.Range(0, freeSpawnArray.Length);
         SpawnPoint spawnPoint = freeSpawnArray[index];
 
-        GameObject createdGO = (GameObject) Instantiate(bonusObject, spawnPoint.transform.position, Quaternion.identity);
+        GameObject createdGO = Instantiate(bonusObject, spawnPoint.transform.position, Quaternion.identity);
         // Marking the point occupied keeps the next spawn off it until removeReference clears it.
         spawnPoint.mAttached = createdGO;
         mCurrentBonusInField++;

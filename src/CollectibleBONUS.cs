@@ -34,7 +34,7 @@ public class CollectibleBONUS : MonoBehaviour
             {
                 // Icon is parented to the player 3.5 units above them so it follows their
                 // movement.
-                GameObject fxGO = (GameObject)GameObject.Instantiate(mEffect, col.transform.position + new Vector3(0, 3.5f, 0) , Quaternion.identity, col.transform);
+                GameObject fxGO = GameObject.Instantiate(mEffect, col.transform.position + new Vector3(0, 3.5f, 0) , Quaternion.identity, col.transform);
                 FadeOutAndSlide fx = fxGO.GetComponent<FadeOutAndSlide>();
                 Sprite sprt = BonusManager.sInstance.getSpriteForBonus(m_Type);
                 if (sprt != null)

@@ -11,7 +11,7 @@ public class EaseOutQuintInterpolator : Interpolator
 	{
 		currentTime /= duration;
 		currentTime--;
-		return changeInValue * (float)(currentTime * currentTime * currentTime * currentTime * currentTime + 1)
+		return changeInValue * (currentTime * currentTime * currentTime * currentTime * currentTime + 1)
 				+ startValue;
 	}
 }

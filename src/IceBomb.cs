@@ -62,7 +62,7 @@ public class IceBomb : MonoBehaviour
     /// </summary>
     public void setVelocity(Vector3 velocity)
     {
-        var body = GetComponent<Rigidbody2D>() as Rigidbody2D;
+        var body = GetComponent<Rigidbody2D>();
         if (body != null)
         {
             body.AddForce(velocity, ForceMode2D.Impulse);

@@ -116,7 +116,7 @@ public class Player : MonoBehaviour
         mVelocityOverrider.overrideVelocityWithImpulse(80.0f, 0.6f, new Vector3(0, 1, 0), 5.0f, 100.0f, true);
         mDisplayController.EnableDisplay(false);
 
-        var rocketJumpSprite = Instantiate(mDisplayController.m_RocketJumpSprite) as GameObject;
+        var rocketJumpSprite = Instantiate(mDisplayController.m_RocketJumpSprite);
         rocketJumpSprite.transform.SetParent(transform);
         rocketJumpSprite.transform.localPosition = new Vector3();
         var atkr = rocketJumpSprite.GetComponent<AtkRocketJump>();

@@ -21,7 +21,7 @@ public class PlayerAtkManager : MonoBehaviour {
     /// </summary>
     public void LaunchIceBomb()
     {
-        var IceBomb = Instantiate(m_IceBombProjectile, m_BombSpawnPoint.position, Quaternion.identity) as GameObject;
+        var IceBomb = Instantiate(m_IceBombProjectile, m_BombSpawnPoint.position, Quaternion.identity);
         IceBomb.GetComponent<IceBomb>().SetOwner(m_Player);
 
         var currentVelocity = m_Player.GetBody().velocity;
@@ -59,7 +59,7 @@ public class PlayerAtkManager : MonoBehaviour {
             // the movement speed.
             if (Input.GetButtonDown(InputHelper.GetButtonName(m_Player.getPadId(), PadButton.X)))
             {
-                var atk = Instantiate(m_AtkPunch.gameObject) as GameObject;
+                var atk = Instantiate(m_AtkPunch.gameObject);
                 atk.GetComponent<AtkPunch>().Init(m_Player);
 
                 m_DelayBeforeNextAtk = m_AtkPunch.m_DelayAfterCast;

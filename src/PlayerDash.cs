@@ -56,7 +56,7 @@ public class PlayerDash  {
     {
         if (mOverrideMotion)
         {
-            var velocity = (Vector3)mBody.velocity;
+            var velocity = mBody.velocity;
 
             // The easing factor is scaled by 60 to keep the rate steady across frame rates, and
             // vertical motion is held at zero during the dash.
@@ -76,7 +76,7 @@ public class PlayerDash  {
         mVelocityOverrideValue = velocity;
         mCurrentDir = dir;
 
-        mBody.velocity = (Vector2)(dir * velocity);
+        mBody.velocity = dir * velocity;
         mCurrentDamping = 0;
     }
 

@@ -164,7 +164,7 @@ public class PlayerDisplay : MonoBehaviour {
 				// The copy is placed at the sprite's world position and takes the current facing
 				// scale. Its animator is stopped so it freezes on the current frame. At 0.05 s
 				// this is at most 20 copies per second.
-				GameObject clone = Instantiate(m_CurDisplay, m_CurDisplay.transform.position, Quaternion.identity) as GameObject;
+				GameObject clone = Instantiate(m_CurDisplay, m_CurDisplay.transform.position, Quaternion.identity);
 				clone.transform.localScale = m_DirScaler.transform.localScale;
 				if(clone.GetComponent<Animator>())
 					clone.GetComponent<Animator>().enabled = false;

@@ -26,7 +26,7 @@ public class StompAttack : OffensiveBox
                 m_CurReco = m_Recovery;
                 m_Owner.Hit(m_SelfEffect);
 
-                GameObject go = Instantiate(m_StompParticles, transform.position, Quaternion.Euler(0, 0, 90)) as GameObject;
+                GameObject go = Instantiate(m_StompParticles, transform.position, Quaternion.Euler(0, 0, 90));
                 go.GetComponent<SpriteRenderer>().color = m_Owner.GetPlayerHitColor();
             }
         }
