@@ -26,9 +26,6 @@ public class AtkPunch : OffensiveBox
 
                 GameObject FxGo = Instantiate(m_HitFX);
                 FxGo.transform.position = m_HitFXPos.transform.position;
-                Vector3 tmpPos = FxGo.transform.position;
-                // This result is computed but never applied to the effect.
-                tmpPos.x = tmpPos.x - (col.transform.position.x - tmpPos.x);
                 FxGo.transform.localScale = transform.localScale;
                 FxGo.GetComponent<SpriteRenderer>().color = m_Owner.GetPlayerHitColor();
 

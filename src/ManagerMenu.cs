@@ -143,7 +143,6 @@ public class ManagerMenu : MonoBehaviour
             m_BlinkingText.GetComponent<Blink>().enabled = false;
             m_Switching = true;
             float _SwitchPercent = 1;
-            float _Prev = 1;
             while (_SwitchPercent > 0)
             {
                 Color _Coltxt = m_BlinkingText.color;

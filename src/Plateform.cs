@@ -105,7 +105,6 @@ public class Plateform : MonoBehaviour
         float _TimeUp = 5;
         float _CurTimeUp = 0;
         float _Ratio = 0;
-        float _Mult = 0;
 
         while (_CurTimeUp < _TimeUp)
         {
@@ -139,7 +138,6 @@ public class Plateform : MonoBehaviour
         float _TimeUp = 2;
         float _CurTimeUp = 0;
         float _Ratio = 0;
-        float _Mult = 0;
 
         while (_CurTimeUp < _TimeUp)
         {
