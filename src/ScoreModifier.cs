@@ -1,13 +1,10 @@
 using UnityEngine;
 
-public partial class ScoreModifier : MonoBehaviour
+public class ScoreModifier : MonoBehaviour
 {
 	public Transform mTeleportPos;
 	public int mScoreDelta = 1;
-}
 
-public partial class ScoreModifier : MonoBehaviour 
-{	
 	// Use this for initialization
 	void Start ()
 	{
