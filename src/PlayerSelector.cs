@@ -108,8 +108,8 @@ public class PlayerSelector : MonoBehaviour
 
                 if (Input.GetButtonDown(InputHelper.GetButtonName(m_ID, PadButton.A)))
                 {
-                    // Locking drops the cursor 3 units; unlocking at 577 raises it back, so both
-                    // must stay paired.
+                    // Locking drops the cursor 3 units; unlocking in LOCKED raises it back, so
+                    // both must stay paired.
                     m_TargetPos += new Vector2(0, -3);
                     m_State = State.LOCKED;
                     SoundManager.getInstance().play(SOUND.MENU_VALIDATE, 0);
