@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class PlayerMovment
 {
-	public Vector3 VelocityMelsator;
+	public Vector3 mAppliedVelocity;
 
 	public Vector2 mCurrentInputDir;
 	private int mFacingXDir;
@@ -65,7 +65,7 @@ public class PlayerMovment
 	{
 		// Adds the absolute components, so opposite components do not cancel. For example,
 		// (3, -3, 0) gives 6.
-		return Mathf.Abs(VelocityMelsator.x) + Mathf.Abs(VelocityMelsator.y) + Mathf.Abs(VelocityMelsator.z);
+		return Mathf.Abs(mAppliedVelocity.x) + Mathf.Abs(mAppliedVelocity.y) + Mathf.Abs(mAppliedVelocity.z);
 	}
 
 	public static float DAMPING_ICE = 0.03f;
@@ -393,23 +393,23 @@ public class PlayerMovment
 	{
 		groundCheck();
 		
-		VelocityMelsator = mBody.velocity;
+		mAppliedVelocity = mBody.velocity;
 		// In the menu, the speed bonus multiplier of 1.5 is always applied.
-		VelocityMelsator.x = Mathf.Lerp(VelocityMelsator.x, Velocity*mCurrentInputDir.x*m_SpeedBonusMult, mCurrentDamping);
-		VelocityMelsator.y = mCurrentInputDir.y;
-		mBody.velocity = VelocityMelsator;
+		mAppliedVelocity.x = Mathf.Lerp(mAppliedVelocity.x, Velocity*mCurrentInputDir.x*m_SpeedBonusMult, mCurrentDamping);
+		mAppliedVelocity.y = mCurrentInputDir.y;
+		mBody.velocity = mAppliedVelocity;
 	}
 
 	public void applyMotion()
 	{
 		groundCheck();
 
-		VelocityMelsator = mBody.velocity;
+		mAppliedVelocity = mBody.velocity;
 		if(!m_BonusDoubleSpeedEnabled)
-			VelocityMelsator.x = Mathf.Lerp(VelocityMelsator.x, Velocity*mCurrentInputDir.x, mCurrentDamping);
+			mAppliedVelocity.x = Mathf.Lerp(mAppliedVelocity.x, Velocity*mCurrentInputDir.x, mCurrentDamping);
 		else
-			VelocityMelsator.x = Mathf.Lerp(VelocityMelsator.x, Velocity*mCurrentInputDir.x*m_SpeedBonusMult, mCurrentDamping);
-		VelocityMelsator.y = mCurrentInputDir.y;
-		mBody.velocity = VelocityMelsator;
+			mAppliedVelocity.x = Mathf.Lerp(mAppliedVelocity.x, Velocity*mCurrentInputDir.x*m_SpeedBonusMult, mCurrentDamping);
+		mAppliedVelocity.y = mCurrentInputDir.y;
+		mBody.velocity = mAppliedVelocity;
 	}
 }
