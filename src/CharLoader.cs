@@ -29,8 +29,8 @@ public class CharLoader : MonoBehaviour
             PlayerToLoad ptl = new PlayerToLoad();
             ptl.m_CharID = Ps.m_SelectorLocator.m_CharID;
             ptl.m_PadID = Ps.m_ID;
-            Player show = Player.GetPlayer(ptl.m_CharID);
-            show.Init(ptl);
+            Player player = Player.GetPlayer(ptl.m_CharID);
+            player.Init(ptl);
             m_PlayersToLoad.Add(ptl);
         }
     }
